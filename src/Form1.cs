@@ -172,13 +172,13 @@ namespace NGG_konwerter
         {
             InitializeComponent();
             lb_Informacje.ResetText();
-            // The conversion starts from the constructor, before the form is shown, so every
-            // control access from Ruszamy must go through Invoke.
+            // The conversion starts once the form is shown and its window handle exists, on its
+            // own thread, so every control access from Ruszamy must go through Invoke.
             Job = new System.Threading.Thread(()=>Ruszamy());
             // STA is needed because the worker opens modal dialogs and file dialogs, which require
             // a single-threaded apartment.
             Job.SetApartmentState(System.Threading.ApartmentState.STA);
-            Job.Start();
+            this.Shown += delegate { Job.Start(); };
 
         }
         public void Zmien_tekst_informacji(string tekst)
