@@ -11,7 +11,7 @@ namespace NGG_konwerter
         public AboutBox1()
         {
             InitializeComponent();
-            this.lb_Wersja.Text = "Wersja " + Application.ProductVersion;
+            this.lb_Wersja.Text = "Wersja " + typeof(AboutBox1).Assembly.GetName().Version;
         }
         private void InitializeComponent()
         {
@@ -69,7 +69,7 @@ namespace NGG_konwerter
             this.MaximizeBox = false;
             this.MinimizeBox = false;
             this.Name = "AboutBox1";
-            this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
+            this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
             this.Text = "O programie";
             this.ResumeLayout(false);
             this.PerformLayout();
