@@ -271,31 +271,36 @@ namespace NGG_konwerter
                         string Imie = null;
                         string Nazwisko = null;
                         string Grupa = null;
+                        // Adds the contact gathered so far to the records.
+                        void DopiszKontakt()
+                        {
+                            if (Guid != null)
+                            {
+                                // A regular contact keeps its group name in the sixth
+                                // field, a "Pozostałe" contact leaves it empty, and an
+                                // "Ignorowani" contact becomes a short "i" record holding
+                                // only the number.
+                                if (Grupa != "Pozostałe" && Grupa != "Ignorowani")
+                                {
+                                    wynik2 += Imie + @";" + Nazwisko + @";;" + Login + @";" + Komorka + @";" + Grupa + @";" + Numergg + @";" + Email + @";0;;0;;0;" + Domowy + "\n\r";
+                                }
+                                else if (Grupa == "Pozostałe")
+                                {
+                                    wynik2 += Imie + @";" + Nazwisko + @";;" + Login + @";" + Komorka + @";;" + Numergg + @";" + Email + @";0;;0;;0;" + Domowy + "\n\r";
+                                }
+                                else if (Grupa == "Ignorowani")
+                                    wynik2 += @"i;;;;;;" + Numergg + "\n\r";
+                            }
+                        }
                         while (iterator.MoveNext())
                         {
                             if (iterator.Current.LocalName.ToString() == "Guid")
                             {
-                                // A contact's fields are written only when the next contact's Guid
-                                // is seen, so each record is flushed one step late.
+                                // A contact's fields are written when the next contact's Guid is
+                                // seen, and the last contact's after the loop.
                                 if (Guid != iterator.Current.Value.ToString())
                                 {//--> jeśli GUID kontaktów się nie zgadzają 
-                                    if (Guid != null)
-                                    {
-                                        // A regular contact keeps its group name in the sixth
-                                        // field, a "Pozostałe" contact leaves it empty, and an
-                                        // "Ignorowani" contact becomes a short "i" record holding
-                                        // only the number.
-                                        if (Grupa != "Pozostałe" && Grupa != "Ignorowani")
-                                        {
-                                            wynik2 += Imie + @";" + Nazwisko + @";;" + Login + @";" + Komorka + @";" + Grupa + @";" + Numergg + @";" + Email + @";0;;0;;0;" + Domowy + "\n\r";
-                                        }
-                                        else if (Grupa == "Pozostałe")
-                                        {
-                                            wynik2 += Imie + @";" + Nazwisko + @";;" + Login + @";" + Komorka + @";;" + Numergg + @";" + Email + @";0;;0;;0;" + Domowy + "\n\r";
-                                        }
-                                        else if (Grupa == "Ignorowani")
-                                            wynik2 += @"i;;;;;;" + Numergg;
-                                    }
+                                    DopiszKontakt();
                                     // Clears all fields so values from the previous contact never
                                     // leak into the next one.
                                     Guid = iterator.Current.Value.ToString();
@@ -345,6 +350,7 @@ namespace NGG_konwerter
                             }
 
                         }
+                        DopiszKontakt();
                         pb_postep.Invoke(new ZmianaPostepuProgressBar(ZmienWartoscPostepu), new object[] { 20 });
                         lb_Informacje.Invoke(new ZmianaTekstuInformacji(Zmien_tekst_informacji), new object[] { " Wykonano.\n5. Zapis pliku..." });
                         SaveFileDialog dialog = new SaveFileDialog();

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Text;
 using System.Threading;
 using System.Windows.Forms;
 using Xunit;
@@ -128,6 +129,34 @@ namespace NGG_konwerter.Tests
             CzekajNaInformacje(okno, "program za chwile sam się wyłączy");
             Assert.Equal(0, Postep(okno));
             Assert.True(program.Join(10000));
+        }
+
+        [Fact]
+        public void Numer_konwersja_i_zapis()
+        {
+            File.WriteAllText(Path.Combine(folder, Profil + @"1000\ContactList.xml"),
+                "<?xml version=\"1.0\" encoding=\"utf-8\"?><ContactBook><Groups>" +
+                "<Group><Id>0</Id><Name>Pozostałe</Name></Group><Group><Id>1</Id><Name>Ignorowani</Name></Group>" +
+                "<Group><Id>2</Id><Name>Rodzina</Name></Group><Group><Id>3</Id><Name>Praca</Name></Group></Groups><Contacts>" +
+                "<Contact><Guid>a</Guid><GGNumber>1001</GGNumber><ShowName>Mama</ShowName><MobilePhone>600100200</MobilePhone>" +
+                "<HomePhone>221234567</HomePhone><Email>mama@przyklad.example</Email><FirstName>Halina</FirstName>" +
+                "<LastName>Kowalska</LastName><Groups><GroupId>2</GroupId></Groups></Contact>" +
+                "<Contact><Guid>b</Guid><GGNumber>1002</GGNumber><ShowName>Spam</ShowName><Groups><GroupId>1</GroupId></Groups></Contact>" +
+                "<Contact><Guid>c</Guid><GGNumber>1003</GGNumber><ShowName>Ola</ShowName><FirstName>Ola</FirstName><Groups><GroupId>0</GroupId></Groups></Contact>" +
+                "<Contact><Guid>d</Guid><GGNumber>1004</GGNumber><ShowName>Szef</ShowName><FirstName>Łukasz</FirstName>" +
+                "<LastName>Żółć</LastName><Groups><GroupId>3</GroupId></Groups></Contact></Contacts></ContactBook>");
+            Uruchom();
+            Form1 okno = (Form1)Czekaj("Form1");
+            Kliknij(Czekaj("Komunikat"), "1000");
+            Kliknij(Czekaj("DialogForm"));
+            CzekajNaInformacje(okno, "5. Zapis pliku... Wykonano.\n\n Zakończono prace...");
+            Wykonaj(okno, () => { okno.Close(); return 0; });
+            Assert.Equal(Encoding.GetEncoding("windows-1250").GetBytes(
+                "GG70ExportString,;Rodzina,;Praca,;<Pozostałe>,;\n\r" +
+                "Halina;Kowalska;;Mama;600100200;Rodzina;1001;mama@przyklad.example;0;;0;;0;221234567\n\r" +
+                "i;;;;;;1002\n\r" +
+                "Ola;;;Ola;;;1003;;0;;0;;0;\n\r" +
+                "Łukasz;Żółć;;Szef;;Praca;1004;;0;;0;;0;\n\r"), File.ReadAllBytes(Path.Combine(folder, "Kontakty.txt")));
         }
 
         [Fact]
