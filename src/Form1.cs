@@ -178,6 +178,9 @@ namespace NGG_konwerter
             // STA is needed because the worker opens modal dialogs and file dialogs, which require
             // a single-threaded apartment.
             Job.SetApartmentState(System.Threading.ApartmentState.STA);
+            // A background thread ends with the program when the main window is closed, even
+            // while it waits in one of its dialogs, so it never reaches the disposed controls.
+            Job.IsBackground = true;
             this.Shown += delegate { Job.Start(); };
 
         }
@@ -218,8 +221,9 @@ namespace NGG_konwerter
                 {
                     if (File.Exists(path))
                     {
-                        XmlReader reader = XmlReader.Create(new StreamReader(path));
+                        XmlReader reader = XmlReader.Create(new StreamReader(path), new XmlReaderSettings { CloseInput = true });
                         XPathDocument document = new XPathDocument(reader);
+                        reader.Close();
                         XPathNavigator nav = document.CreateNavigator();
                         Grupy grupy = new Grupy();
                         string wynik = null;
