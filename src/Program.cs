@@ -6,7 +6,7 @@ namespace NGG_konwerter
     internal static class Program
     {
         /// <summary>
-        /// G³ówny punkt wejœcia dla programu.
+        /// Główny punkt wejścia dla programu.
         /// </summary>
         [STAThread]
         static void Main()
