@@ -384,13 +384,13 @@ namespace NGG_konwerter
                     else
                     {
                         MessageBox.Show("Podałeś błędny numer Gadu-Gadu - taki profil nie istnieje. Podaj ścieżke do pliku z archiwum.", "Błąd", MessageBoxButtons.OK, MessageBoxIcon.Error);
-                        OpenFileDialog btn = new OpenFileDialog();
-                        btn.Filter = "XML files (*.xml)|*.xml";
-                        btn.Multiselect = false;
-                        btn.RestoreDirectory = true;
-                        if (btn.ShowDialog() == DialogResult.OK)
+                        OpenFileDialog dialog = new OpenFileDialog();
+                        dialog.Filter = "XML files (*.xml)|*.xml";
+                        dialog.Multiselect = false;
+                        dialog.RestoreDirectory = true;
+                        if (dialog.ShowDialog() == DialogResult.OK)
                         {
-                            path = btn.FileName.ToString();
+                            path = dialog.FileName.ToString();
                             continue;
                         }
                         else
@@ -426,8 +426,8 @@ namespace NGG_konwerter
         #endregion
         private void button1_Click(object sender, EventArgs e)
         {
-            AboutBox1 btn = new AboutBox1();
-            btn.Show();
+            AboutBox1 oProgramie = new AboutBox1();
+            oProgramie.Show();
         }
     }
 }
